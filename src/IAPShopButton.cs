@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+using WelbeVel.UI;
+using WelbeVel.Garage;
+using WelbeVel.IAP.Products;
+using WelbeVel.IAP.UI;
+
+/// <summary>
+/// Purchase button bound to the ship currently shown in the garage.
+/// </summary>
+public class IAPShopButton : IAPButtonDefault
+{
+    public GarageMenu GarageMenu;
+
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+
+        if (GarageMenu != null)
+        {
+            GarageMenu.OnItemChanged += OnItemChanged;
+            // Runs once on enable so the button reflects the current ship before any change event
+            // arrives.
+            OnItemChanged();
+        }
+    }
+
+    protected override void OnDisable()
+    {
+        base.OnDisable();
+        if (GarageMenu != null)
+        {
+            GarageMenu.OnItemChanged -= OnItemChanged;
+        }
+    }
+
+    protected void OnItemChanged()
+    {
+        if (GarageMenu.CurrentItem != null)
+        {
+            SetProduct(GarageMenu.CurrentItem.PlayerShipData.IAPId);
+
+            // Hides itself once that ship's product is owned, so a bought ship never shows a buy
+            // button.
+            gameObject.SetActive(!IAPProduct.IsPurchased);
+        }
+    }
+}
