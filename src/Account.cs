@@ -133,10 +133,8 @@ public class Account : Singleton<Account>
         }
         set
         {
-            // Writes the old value, before the assignment below; Save writes the current one
-            // later.
-            PlayerPrefs.SetInt("RotateControls", (int)_rotateControls);
             _rotateControls = value;
+            PlayerPrefs.SetInt("RotateControls", (int)_rotateControls);
             AccountChanged();
         }
     }
@@ -151,9 +149,8 @@ public class Account : Singleton<Account>
         }
         set
         {
-            // Same order here: the previous value is what gets saved.
-            PlayerPrefs.SetInt("AutoAim", _autoaim == false ? 0 : 1);
             _autoaim = value;
+            PlayerPrefs.SetInt("AutoAim", _autoaim == false ? 0 : 1);
             AccountChanged();
         }
     }
@@ -168,9 +165,8 @@ public class Account : Singleton<Account>
         }
         set
         {
-            // Previous value saved here too.
-            PlayerPrefs.SetInt("MovementControls", (int)_movementControls);
             _movementControls = value;
+            PlayerPrefs.SetInt("MovementControls", (int)_movementControls);
             AccountChanged();
         }
     }
@@ -434,7 +430,6 @@ public class Account : Singleton<Account>
 
     void EventManager_OnRotateControlSetupChanged(int item)
     {
-        // The setter would persist the old value; Save right after writes the new one.
         RotateControls = (ControlType)item;
         Save();
     }
@@ -485,12 +480,11 @@ public class Account : Singleton<Account>
     public void Load()
     {
         _loaded = true;
-        // Control settings are read through SecurePlayerPrefs but written by Save to plain
-        // PlayerPrefs, so the keys are not shared.
-        RotateControls = (ControlType)SecurePlayerPrefs.GetInt("RotateControls", 1);
+        // Control settings are kept in plain PlayerPrefs, where Save and the setters write them.
+        RotateControls = (ControlType)PlayerPrefs.GetInt("RotateControls", 1);
         // Going through the setters here also raises OnChanged during loading.
         AutoAim = PlayerPrefs.GetInt("AutoAim", 1) == 1;
-        MovementControls = (ThrottleType)SecurePlayerPrefs.GetInt("MovementControls", 1);
+        MovementControls = (ThrottleType)PlayerPrefs.GetInt("MovementControls", 1);
         _hardCurrency = SecurePlayerPrefs.GetInt("HardCurrency", 0);
         _softCurrency = SecurePlayerPrefs.GetInt("SoftCurrency", 0);
         _currentShipIndex = SecurePlayerPrefs.GetInt("CurrentShipIndex");

@@ -144,13 +144,11 @@ public class AirstrikeSpawner : MonoBehaviour
             if (otherHealth == null || otherHealth.IsAlive() == false || otherHealth is PlayerHealth)
                 continue;
 
-            Vector3 forward = Camera.main.transform.rotation * Vector3.forward;
-            // Chooses the smallest projection of (player - target) on the camera forward, i.e. the
-            // collider farthest ahead along the view, not the nearest by distance.
-            float dot = Vector3.Dot(player.position - co[i].transform.position, forward);
-            if (dot < maxValue)
+            // Chooses the collider nearest to the player.
+            float distance = Vector3.Distance(player.position, co[i].transform.position);
+            if (distance < maxValue)
             {
-                maxValue = dot;
+                maxValue = distance;
                 nearRunningShip = otherHealth.transform;
             }
         }

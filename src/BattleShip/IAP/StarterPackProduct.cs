@@ -34,7 +34,7 @@ namespace BattleShip.IAP
             }
             // Currency setters already persist; this also writes the special-power counts.
             Account.Instance.Save();
-            Account.Instance.OnChanged();
+            Account.Instance.AccountChanged();
         }
     }
 }

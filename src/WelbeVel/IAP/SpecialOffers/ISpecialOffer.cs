@@ -1,0 +1,10 @@
+namespace WelbeVel.IAP.SpecialOffers
+{
+    /// <summary>
+    /// A product sold at a discount.
+    /// </summary>
+    public interface ISpecialOffer
+    {
+        string Discount { get; }
+    }
+}
