@@ -20,10 +20,9 @@ using WelbeVel.UI;
 public static class Program
 {
     #region Scene
-    public const string Actions = "actions: pickup <Gold|Cash> <n> | buy <price> <Gold|Cash> | ok | cancel | special <type> | target <enemy|none> | kill <enemy> | wait <s> | ship <n> | rotate <n> | move <n> | autoaim <on|off> | ads <on|off> | commander <n> | flag <name> | faction <n> | status | garage <n> | tap <shop|special|product id> | offer | chest | restart";
+    public const string Actions = "actions: pickup Gold|Cash N, buy N Gold|Cash, ok, cancel, special TYPE, target ENEMY|none, kill ENEMY, wait SECONDS, ship N, rotate N, move N, autoaim on|off, ads on|off, commander N, flag NAME, faction N, status, garage N, tap shop|special|PRODUCT, offer, chest, restart";
 
     public static readonly Dictionary<string, Transform> Enemies = new Dictionary<string, Transform>();
-    public static Transform Player;
     public static GameObject Billboard;
     public static MenuManager Menus;
     public static GarageMenu Garage;
@@ -89,8 +88,7 @@ public static class Program
 
         GameObject aircraft = Make("Aircraft", Vector3.zero, go => go.AddComponent<BehaviorTree>().SetVariable("Target", new SharedTransform()));
         Make("AirstrikeSpawner", Vector3.zero, go => go.AddComponent<AirstrikeSpawner>().AircraftPrefab = aircraft);
-        Player = Make("Player", Vector3.zero, go => { go.AddComponent<PlayerHealth>(); go.AddComponent<Collider>(); }).transform;
-        EventManager.RegisterPlayer(Player);
+        EventManager.RegisterPlayer(Make("Player", Vector3.zero, go => { go.AddComponent<PlayerHealth>(); go.AddComponent<Collider>(); }).transform);
         foreach ((string name, float z) in new[] { ("Enemy1", 10f), ("Enemy2", 40f), ("Enemy3", 80f) })
         {
             Enemies[name] = Make(name, new Vector3(0f, 0f, z), go => { go.AddComponent<Health>(); go.AddComponent<Collider>(); }).transform;
