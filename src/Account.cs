@@ -232,8 +232,8 @@ public class Account : Singleton<Account>
         base.Awake();
 
         IgnoreSave = false;
-        // Load adds entries to SpecialPowerAmounts, so a second call in the same session throws on
-        // duplicate keys.
+        // Loads again even when a control read before Awake already loaded; Load overwrites the
+        // entries of SpecialPowerAmounts.
         Load();
     }
 
@@ -494,10 +494,10 @@ public class Account : Singleton<Account>
         _currentFactionIndex = PlayerPrefs.GetInt("CurrentFactionIndex");
         _currentFlag = SecurePlayerPrefs.GetString("CurrentFlag", "Default");
 
-        // Add, not indexer: throws if the dictionary already has entries.
+        // Indexer, not Add: a second Load overwrites the entries instead of throwing.
         for (int i = 0; i < System.Enum.GetValues(typeof(SpecialType)).Length; i++)
         {
-            SpecialPowerAmounts.Add((SpecialType)i, SecurePlayerPrefs.GetInt(((SpecialType)i).ToString(), 0));
+            SpecialPowerAmounts[(SpecialType)i] = SecurePlayerPrefs.GetInt(((SpecialType)i).ToString(), 0);
         }
     }
 

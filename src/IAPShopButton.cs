@@ -18,6 +18,8 @@ public class IAPShopButton : IAPButtonDefault
 
         if (GarageMenu != null)
         {
+            // Hiding itself does not unsubscribe, so this drops the earlier subscription first.
+            GarageMenu.OnItemChanged -= OnItemChanged;
             GarageMenu.OnItemChanged += OnItemChanged;
             // Runs once on enable so the button reflects the current ship before any change event
             // arrives.
@@ -28,6 +30,13 @@ public class IAPShopButton : IAPButtonDefault
     protected override void OnDisable()
     {
         base.OnDisable();
+    }
+
+    /// <summary>
+    /// Stays subscribed while hidden, so the button comes back for a ship that isn't owned.
+    /// </summary>
+    protected void OnDestroy()
+    {
         if (GarageMenu != null)
         {
             GarageMenu.OnItemChanged -= OnItemChanged;

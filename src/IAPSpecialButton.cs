@@ -21,6 +21,8 @@ public class IAPSpecialButton : IAPButtonSpecialOffer
 
         if (GarageMenu != null)
         {
+            // Hiding itself does not unsubscribe, so this drops the earlier subscription first.
+            GarageMenu.OnItemChanged -= OnItemChanged;
             GarageMenu.OnItemChanged += OnItemChanged;
             OnItemChanged();
         }
@@ -29,6 +31,13 @@ public class IAPSpecialButton : IAPButtonSpecialOffer
     protected override void OnDisable()
     {
         base.OnDisable();
+    }
+
+    /// <summary>
+    /// Stays subscribed while hidden, so the button comes back for a ship that isn't owned.
+    /// </summary>
+    protected void OnDestroy()
+    {
         if (GarageMenu != null)
         {
             GarageMenu.OnItemChanged -= OnItemChanged;
@@ -52,8 +61,7 @@ public class IAPSpecialButton : IAPButtonSpecialOffer
                 RewardModifierObject.SetActive(false);
             }
 
-            // Hidden once purchased; deactivating the object also runs OnDisable and unsubscribes
-            // it.
+            // Hidden once purchased; it stays subscribed and shows again for an unowned ship.
             gameObject.SetActive(!IAPProduct.IsPurchased);
         }
     }

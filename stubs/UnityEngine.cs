@@ -36,6 +36,10 @@ namespace UnityEngine
         {
             GameObject gameObject = (GameObject)obj;
             gameObject.SetActive(false);
+            foreach (MonoBehaviour behaviour in gameObject.Components.OfType<MonoBehaviour>())
+            {
+                behaviour.Call("OnDestroy");
+            }
             GameObject.Live.Remove(gameObject);
         }
 

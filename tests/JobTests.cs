@@ -71,6 +71,12 @@ public class JobTests : IDisposable
         EventManager.RequestRotateControlSetup(value => rotate = value);
         EventManager.MovementControlSetup(value => move = value);
         Assert.Equal((0, 0, false), (rotate, move, Account.Instance.AutoAim));
+        GameObject early = new GameObject("Account read before Awake");
+        early.SetActive(false);
+        Account account = early.AddComponent<Account>();
+        Assert.Equal((ControlType)0, account.RotateControls);
+        early.SetActive(true);
+        Assert.Same(account, Account.Instance);
     }
 
     [Fact]
@@ -193,6 +199,8 @@ public class JobTests : IDisposable
         Assert.True(SerializeToString.XmlDeserializeFromString<ShipStats>(SecurePlayerPrefs.GetString("UK_Crocodile_Stats")).Unlocked);
         Assert.True(Program.Garage.Items[1].Stats.Unlocked);
         Assert.Equal((true, false, false), (DefaultProduct.Find("ship.crocodile").IsPurchased, DefaultProduct.Find("ship.destroyer").IsPurchased, Program.ShopButton.gameObject.activeSelf));
+        Act("garage 0");
+        Assert.Equal(("ship.destroyer", true, true), (Program.ShopButton.IAPProduct.ProductId, Program.ShopButton.gameObject.activeSelf, Program.SpecialButton.gameObject.activeSelf));
     }
 
     [Fact]
