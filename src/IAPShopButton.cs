@@ -27,11 +27,6 @@ public class IAPShopButton : IAPButtonDefault
         }
     }
 
-    protected override void OnDisable()
-    {
-        base.OnDisable();
-    }
-
     /// <summary>
     /// Stays subscribed while hidden, so the button comes back for a ship that isn't owned.
     /// </summary>

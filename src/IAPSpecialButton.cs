@@ -28,11 +28,6 @@ public class IAPSpecialButton : IAPButtonSpecialOffer
         }
     }
 
-    protected override void OnDisable()
-    {
-        base.OnDisable();
-    }
-
     /// <summary>
     /// Stays subscribed while hidden, so the button comes back for a ship that isn't owned.
     /// </summary>

@@ -22,10 +22,6 @@ namespace WelbeVel.IAP.UI
             }
         }
 
-        protected virtual void OnDisable()
-        {
-        }
-
         public void SetProduct(string productId)
         {
             ProductId = productId;
