@@ -10,8 +10,7 @@ public class LookRotation : MonoBehaviour
 	{
 		if(Camera.main != null)
         {
-            // -Vector3.down equals Vector3.up, used as the up vector.
-            transform.LookAt(Camera.main.transform.position, -Vector3.down);
+            transform.LookAt(Camera.main.transform.position, Vector3.up);
         }
 	}
 #endregion
