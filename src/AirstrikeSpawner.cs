@@ -95,12 +95,12 @@ public class AirstrikeSpawner : MonoBehaviour
             previousFireTime = Time.time;
             Transform camera = Camera.main.transform;
             // Spawn point is 10 units behind the camera with up to 200 units of sideways spread.
-            Vector3 direction = camera.position + (-10 * camera.forward) + UnityEngine.Random.Range(-200f, 200f) * camera.right;
+            Vector3 spawnPoint = camera.position + (-10 * camera.forward) + UnityEngine.Random.Range(-200f, 200f) * camera.right;
             // Yaw only, so the aircraft stays level.
             Quaternion rotation = Quaternion.Euler(0, camera.eulerAngles.y, 0);
 
             GameObject airstrike = (GameObject)Instantiate(AircraftPrefab, new Vector3(
-                direction.x, camera.position.y + 20f, direction.z), rotation);
+                spawnPoint.x, camera.position.y + 20f, spawnPoint.z), rotation);
 
             ((SharedTransform)airstrike.GetComponent<BehaviorTree>().GetVariable("Target")).Value = currentTarget;
         }
@@ -132,23 +132,23 @@ public class AirstrikeSpawner : MonoBehaviour
     {
         Transform nearRunningShip = null;
 
-        Collider[] co = Physics.OverlapSphere(player.position, radius);
+        Collider[] colliders = Physics.OverlapSphere(player.position, radius);
 
-        float maxValue = float.MaxValue;
+        float closestDistance = float.MaxValue;
 
-        for (int i = 0; i < co.Length; i++)
+        for (int i = 0; i < colliders.Length; i++)
         {
-            Health otherHealth = co[i].GetComponentInParent<Health>();
+            Health otherHealth = colliders[i].GetComponentInParent<Health>();
 
             // Skips colliders with no Health, dead ones and the player.
             if (otherHealth == null || otherHealth.IsAlive() == false || otherHealth is PlayerHealth)
                 continue;
 
             // Chooses the collider nearest to the player.
-            float distance = Vector3.Distance(player.position, co[i].transform.position);
-            if (distance < maxValue)
+            float distance = Vector3.Distance(player.position, colliders[i].transform.position);
+            if (distance < closestDistance)
             {
-                maxValue = distance;
+                closestDistance = distance;
                 nearRunningShip = otherHealth.transform;
             }
         }
