@@ -284,10 +284,10 @@ public class Account : Singleton<Account>
             {
                 Adunion4Unity.Instance.plusLog("PurchaseItem.lack money");
 
-                string messgeshow = "Cash is not enough\nWatch Ad to Get 1000 Cash?";
-                string titleshow = "Insufficient Funds";
+                string message = "Cash is not enough\nWatch Ad to Get 1000 Cash?";
+                string title = "Insufficient Funds";
 
-                MenuManager.Instance.MessageBox(messgeshow, titleshow, MessageType.Okay, delegate
+                MenuManager.Instance.MessageBox(message, title, MessageType.Okay, delegate
                 {
                     Adunion4Unity.Instance.ShowVideoAd("14");
                     AdVedioCallBack.Instance.SetCallback(()=> {
